@@ -67,17 +67,15 @@ namespace Example
             Host.Start();
             Host.Show = line =>
             {
+                // The screen as it is behind a message box or before a launcher.
+                ShowScreen();
                 Shown.Add(line);
                 if (show != null)
                 {
                     show(line);
                 }
             };
-            Host.Answer = ask == null ? Answered : () =>
-            {
-                ShowScreen(true);
-                return ask();
-            };
+            Host.Answer = ask ?? Answered;
             Do(() =>
             {
                 App = new App();

@@ -20,7 +20,7 @@ namespace PhotoLock
     {
 
         private BackgroundWorker bw = new BackgroundWorker();
-        bool WorkDone;
+        volatile bool WorkDone;
         
         BitmapImage image;
         string DirectoryName;

@@ -41,13 +41,13 @@ namespace PhotoLock
         /// the loader.
         /// </summary>
         private BackgroundWorker bw = new BackgroundWorker();
-        private bool WorkDone;
+        private volatile bool WorkDone;
 
         /// <summary>
         /// Loader worker; fills ExportList with thumbnails, one per step.
         /// </summary>
         private BackgroundWorker bw2 = new BackgroundWorker();
-        private bool WorkDone2;
+        private volatile bool WorkDone2;
 
         private string DirectoryName;
 

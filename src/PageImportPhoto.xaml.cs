@@ -26,8 +26,8 @@ namespace PhotoLock
         /// </summary>
         BackgroundWorker bw = new BackgroundWorker();
         BackgroundWorker bw2 = new BackgroundWorker();
-        bool WorkDone;
-        bool WorkDone2;
+        volatile bool WorkDone;
+        volatile bool WorkDone2;
 
         MediaLibrary library;
         PictureAlbum pictures;

@@ -45,7 +45,7 @@ namespace PhotoLock
         /// Handshake flag between the worker and the UI thread; it starts true so the first index
         /// is reported without waiting.
         /// </summary>
-        private bool WorkDone;
+        private volatile bool WorkDone;
 
         private CameraCaptureTask cameraCaptureTask;
 

@@ -54,6 +54,14 @@ namespace PhotoLock.Tests
             return Phone.Named<ListBox>(name);
         }
 
+        /// <summary>
+        /// Taps the item of that name (an album, a photo's file) in the list.
+        /// </summary>
+        protected void Select(string list, string name)
+        {
+            Phone.Select(list, List(list).Items.Cast<Album>().ToList().FindIndex(a => a.Name == name));
+        }
+
         protected void Restart()
         {
             Phone = new Phone();
