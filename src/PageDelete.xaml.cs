@@ -181,14 +181,14 @@ namespace PhotoLock
                     // starts true so the first file is reported without waiting.
                     do{} while(!WorkDone);
 
+                    // Cleared before reporting so the next pass waits for bw_ProgressChanged to set
+                    // it again, and its true is not overwritten.
+                    WorkDone = false;
+
                     // The progress value carries the file index rather than a percentage;
                     // bw_ProgressChanged reads it back as the position in FileNames. With 3 files
                     // it reports 0, 1 and 2.
                     worker.ReportProgress((int)(i));
-
-                    // Cleared after reporting so the next pass waits for bw_ProgressChanged to set
-                    // it again.
-                    WorkDone = false;
                 }                   
             }
         }

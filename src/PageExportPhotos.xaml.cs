@@ -152,8 +152,8 @@ namespace PhotoLock
                 else
                 {
                     while (!WorkDone) ;
-                    worker.ReportProgress(i);
                     WorkDone = false;
+                    worker.ReportProgress(i);
 
                 }
 
@@ -267,8 +267,8 @@ namespace PhotoLock
                 else
                 {
                     while (!WorkDone2) ;
-                    worker.ReportProgress(i);
                     WorkDone2 = false;
+                    worker.ReportProgress(i);
 
                 }
             }

@@ -165,11 +165,10 @@ namespace PhotoLock
                 }
                 while (WorkDone == false)
                 { }
-                worker.ReportProgress(Counter);
-                // The flag is cleared after ReportProgress is queued, and the handler sets it back
-                // to true when it finishes. If the handler runs first, its true is overwritten and
-                // the loop can wait for good.
+                // The flag is cleared before ReportProgress is queued, and the handler sets it back
+                // to true when it finishes.
                 WorkDone = false;
+                worker.ReportProgress(Counter);
             }
         }
 
@@ -292,8 +291,8 @@ namespace PhotoLock
                 }
                 while (WorkDone2 == false)
                 { }
-                worker.ReportProgress(Counter);
                 WorkDone2 = false;
+                worker.ReportProgress(Counter);
             }
         }
 

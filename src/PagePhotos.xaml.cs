@@ -218,9 +218,9 @@ namespace PhotoLock
                 else
                 {
                     while (!WorkDone) ;
+                    WorkDone = false;
                     // The progress value carries a file index, not a percentage.
                     worker.ReportProgress(i);
-                    WorkDone = false;
                     
                 }
 

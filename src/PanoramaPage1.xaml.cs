@@ -142,18 +142,18 @@ namespace PhotoLock
                     // The counter starts at 0 on first use and goes up by 1 before each later
                     // save, so the photos are named PhotoDotLock0.jpg, PhotoDotLock1.jpg and so
                     // on.
-                    if (!settings.Contains("countPhoto"))
+                    if (!settings.Contains("countPhoto" + "My Photos"))
                     {
-                        settings.Add("countPhoto", 0);
+                        settings.Add("countPhoto" + "My Photos", 0);
                     }
                     else
                     {
-                        settings["countPhoto"] = (int)settings["countPhoto"] + 1;
+                        settings["countPhoto" + "My Photos"] = (int)settings["countPhoto" + "My Photos"] + 1;
                     }
                     // The counter is saved before the files are written, so a failed write still
                     // uses up that number and it is not reused.
                     settings.Save();
-                    int countPhoto = (int)settings["countPhoto"];
+                    int countPhoto = (int)settings["countPhoto" + "My Photos"];
                     using (IsolatedStorageFileStream isfs = IsoStor.OpenFile(System.IO.Path.Combine(System.IO.Path.Combine("Thumbnails", "My Photos"), "PhotoDotLock" + countPhoto + ".jpg"), FileMode.OpenOrCreate))
                     {
                         // The thumbnail is saved at 180x135, the same size that Image_MouseLeave

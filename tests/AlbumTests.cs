@@ -162,18 +162,18 @@ namespace PhotoLock.Tests
             Assert.Equal("message: You must select at least one photo", Phone.Shown.Last());
             Phone.Tap("select all");
             Phone.Tap("deselect all");
-            Select("DeleteList", "PhotoDotLock0.jpg");
+            Select("DeleteList", "Photo0.jpg");
             Answer(MessageBoxResult.Cancel);
             Phone.Tap("delete");
             Assert.Equal("message Delete Photo: Are you sure you want to delete this photo? [ok/cancel]", Phone.Shown.Last());
             Assert.Equal(3, Files("Photos", "Trip").Length);
-            Select("DeleteList", "PhotoDotLock2.jpg");
+            Select("DeleteList", "Photo2.jpg");
             Answer(MessageBoxResult.OK);
             Phone.Tap("delete");
             Assert.IsType<PagePhotos>(Phone.Page);
             Assert.Single(List("PhotoList").Items);
-            Assert.Equal(new[] { "PhotoDotLock1.jpg" }, Files("Thumbnails", "Trip"));
-            Assert.Equal(new[] { "PhotoDotLock1.jpg" }, Files("Photos", "Trip"));
+            Assert.Equal(new[] { "Photo1.jpg" }, Files("Thumbnails", "Trip"));
+            Assert.Equal(new[] { "Photo1.jpg" }, Files("Photos", "Trip"));
         }
     }
 }

@@ -112,7 +112,7 @@ namespace PhotoLock.Tests
 
         /// <summary>
         /// An album in the store, with photos of those widths (each 3:4 high) under the names
-        /// PhotoDotLock0.jpg, PhotoDotLock1.jpg and on.
+        /// Photo0.jpg, Photo1.jpg and on.
         /// </summary>
         protected static void AddAlbum(string album, params int[] widths)
         {
@@ -122,11 +122,11 @@ namespace PhotoLock.Tests
                 store.CreateDirectory(Path.Combine("Photos", album));
                 for (int i = 0; i < widths.Length; i++)
                 {
-                    using (Stream file = store.OpenFile(Path.Combine("Thumbnails", album, "PhotoDotLock" + i + ".jpg"), FileMode.Create))
+                    using (Stream file = store.OpenFile(Path.Combine("Thumbnails", album, "Photo" + i + ".jpg"), FileMode.Create))
                     {
                         WriteJpeg(file, 180, 135);
                     }
-                    using (Stream file = store.OpenFile(Path.Combine("Photos", album, "PhotoDotLock" + i + ".jpg"), FileMode.Create))
+                    using (Stream file = store.OpenFile(Path.Combine("Photos", album, "Photo" + i + ".jpg"), FileMode.Create))
                     {
                         WriteJpeg(file, widths[i], widths[i] * 3 / 4);
                     }
