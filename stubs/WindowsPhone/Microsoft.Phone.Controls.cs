@@ -141,8 +141,6 @@ namespace Microsoft.Phone.Controls
 
         public event SelectionChangedEventHandler SelectionChanged;
 
-        public object Title { get; set; }
-
         /// <summary>
         /// Setting it is the user's swipe to that item.
         /// </summary>

@@ -1,6 +1,5 @@
 // Stand-in of the Windows Phone platform: the controls of Silverlight for Windows Phone that
 // PhotoLock uses, with the state that its pages read and set. Nothing is drawn or laid out.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

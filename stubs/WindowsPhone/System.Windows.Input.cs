@@ -1,6 +1,5 @@
 // Stand-in of the Windows Phone platform: touch and mouse input of Silverlight for Windows
 // Phone. The phone reports the user's touch frames through Touch.
-using System;
 
 namespace System.Windows.Input
 {

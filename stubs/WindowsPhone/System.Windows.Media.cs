@@ -16,13 +16,6 @@ namespace System.Windows.Media
 
     public class SolidColorBrush : Brush
     {
-        internal SolidColorBrush(string color)
-        {
-            Color = color;
-        }
-
-        // The colour as the XAML names it.
-        internal string Color { get; private set; }
     }
 
     public abstract class ImageSource
@@ -42,14 +35,7 @@ namespace System.Windows.Media
 
     public class ScaleTransform : Transform
     {
-        public ScaleTransform()
-        {
-            ScaleX = 1;
-            ScaleY = 1;
-        }
-
         public double ScaleX { get; set; }
-        public double ScaleY { get; set; }
         public double CenterX { get; set; }
         public double CenterY { get; set; }
     }

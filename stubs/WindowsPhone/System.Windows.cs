@@ -1,6 +1,5 @@
 // Stand-in of the Windows Phone platform: System.Windows of Silverlight for Windows Phone, the
 // members that PhotoLock calls. Nothing is drawn or laid out.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Media;

@@ -211,7 +211,7 @@ namespace WindowsPhone
             }
             if (type == typeof(Brush))
             {
-                return new SolidColorBrush(text);
+                return new SolidColorBrush();
             }
             if (type == typeof(ImageSource))
             {
