@@ -120,7 +120,7 @@ namespace Example
             }
             else
             {
-                throw new ArgumentException(found == null ? "Nothing to tap is called " + nameOrCaption + "." : nameOrCaption + " is disabled.");
+                throw new ArgumentException(found is Button || found is ApplicationBarMenuItem ? nameOrCaption + " is disabled." : "Nothing to tap is called " + nameOrCaption + ".");
             }
         }
 
