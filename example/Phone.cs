@@ -178,11 +178,7 @@ namespace Example
         /// </summary>
         public void Close()
         {
-            Do(() =>
-            {
-                PhoneApplicationService.Current.RaiseClosing();
-                Host.Closed = true;
-            });
+            Do(Host.Close);
         }
 
         /// <summary>

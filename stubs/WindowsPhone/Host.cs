@@ -30,6 +30,15 @@ namespace WindowsPhone
         internal static bool Closed;
 
         /// <summary>
+        /// The app closes: Closing is raised and the phone is told.
+        /// </summary>
+        internal static void Close()
+        {
+            PhoneApplicationService.Current.RaiseClosing();
+            Closed = true;
+        }
+
+        /// <summary>
         /// Queues work on the UI thread, after what is queued already.
         /// </summary>
         internal static void Post(Action action)

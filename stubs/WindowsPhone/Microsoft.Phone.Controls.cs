@@ -65,8 +65,7 @@ namespace Microsoft.Phone.Controls
             }
             if (BackStack.Count == 0)
             {
-                PhoneApplicationService.Current.RaiseClosing();
-                Host.Closed = true;
+                Host.Close();
                 return;
             }
             PhoneApplicationPage page = BackStack[BackStack.Count - 1];
