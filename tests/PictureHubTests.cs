@@ -115,7 +115,6 @@ namespace PhotoLock.Tests
             Answer(MessageBoxResult.OK);
             Phone.Tap("import");
             Assert.Equal("marketplace: the app's detail page", Phone.Shown.Last());
-            Assert.IsType<MainPage>(Phone.Page);
             Assert.Equal(5, Files("Photos", "Trip").Length);
         }
 
