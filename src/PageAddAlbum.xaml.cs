@@ -31,9 +31,15 @@ namespace PhotoLock
         {
             using (var isf = IsolatedStorageFile.GetUserStoreForApplication())
             {
+                // A name that is no plain folder name, such as one holding a path separator, is
+                // refused, so the album stays inside the Thumbnails and Photos folders.
+                if (Name.Text.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+                {
+                    MessageBox.Show("The album name " + Name.Text + " is not valid");
+                }
                 // Only the Thumbnails folder is checked; the Photos folder of the same name is
                 // assumed to exist or not exist together with it.
-                if (!isf.DirectoryExists(System.IO.Path.Combine("Thumbnails", Name.Text)))
+                else if (!isf.DirectoryExists(System.IO.Path.Combine("Thumbnails", Name.Text)))
                 {
                     isf.CreateDirectory(System.IO.Path.Combine("Thumbnails", Name.Text));
                     isf.CreateDirectory(System.IO.Path.Combine("Photos", Name.Text));

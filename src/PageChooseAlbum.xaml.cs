@@ -55,7 +55,10 @@ namespace PhotoLock
                     {
                         BitmapImage albumImage = new BitmapImage();
                         // The newest-listed picture's thumbnail stands for the album.
-                        albumImage.SetSource(pictures.Albums.ElementAt(i).Pictures.Last().GetThumbnail());
+                        using (System.IO.Stream thumbnail = pictures.Albums.ElementAt(i).Pictures.Last().GetThumbnail())
+                        {
+                            albumImage.SetSource(thumbnail);
+                        }
                         Album album = new Album(albumImage, pictures.Albums.ElementAt(i).Name);
                         this.AlbumsList.Items.Add(album);
                     }
@@ -86,7 +89,7 @@ namespace PhotoLock
                 string msg = ((Album)AlbumsList.SelectedItem).Name as string;
                 // The album is passed by name, and PageImportPhoto matches it by name again, so
                 // two albums sharing a name resolve to the first match.
-                this.NavigationService.Navigate(new Uri("/PageImportPhoto.xaml?msg=" + msg + "&msg2=" + DirectoryName, UriKind.Relative));
+                this.NavigationService.Navigate(new Uri("/PageImportPhoto.xaml?msg=" + Uri.EscapeDataString(msg) + "&msg2=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
             }
         }
 
@@ -94,7 +97,7 @@ namespace PhotoLock
         {
             // Back always returns to the folder's photo list instead of popping the journal;
             // e.Cancel stops the default back navigation from also running.
-            this.NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+            this.NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
             e.Cancel = true;
         }
 

@@ -73,9 +73,12 @@ namespace PhotoLock
                             // and the progress handler both index into this same array.
                             FileNames = isolatedStorageFile.GetFileNames(System.IO.Path.Combine(System.IO.Path.Combine("Thumbnails", DirectoryName), "*.*"));
                             // Cleared before loading so coming back to the page does not duplicate
-                            // entries.
-                            DeleteList.Items.Clear();
-                            bw.RunWorkerAsync();
+                            // entries; a load that still runs goes on into the same list.
+                            if (!bw.IsBusy)
+                            {
+                                DeleteList.Items.Clear();
+                                bw.RunWorkerAsync();
+                            }
                         }
                     }
                 }
@@ -143,7 +146,7 @@ namespace PhotoLock
 
                 // Returns to the album's photo list with the same album name so it reloads without
                 // the deleted files.
-                NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+                NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
                 }
             }
             else
@@ -155,7 +158,7 @@ namespace PhotoLock
         // Cancels the deleting process returning to PagePhotos
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
         }
 
         #region "Background Methods"

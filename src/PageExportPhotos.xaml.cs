@@ -133,7 +133,7 @@ namespace PhotoLock
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
         }
 
         private void bw_DoWork(object sender, DoWorkEventArgs e)
@@ -167,7 +167,7 @@ namespace PhotoLock
         {
 
             // Runs after a finished or cancelled export and goes back to the album page.
-            NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
 
         }
 

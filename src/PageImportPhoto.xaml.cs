@@ -148,7 +148,7 @@ namespace PhotoLock
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.Navigate(new Uri("/PageChooseAlbum.xaml?msg=" + DirectoryName, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PageChooseAlbum.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
         }
 
         private void bw_DoWork(object sender, DoWorkEventArgs e)
@@ -174,7 +174,7 @@ namespace PhotoLock
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+            this.NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
         }
 
         private void bw_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -199,7 +199,10 @@ namespace PhotoLock
                 // Album.Name holds the picture's index in the album as text, set by
                 // bw_ProgressChanged2.
                 int indice = int.Parse(album.Name as string);
-                image.SetSource(pictures.Albums.ElementAt(AlbumIndex).Pictures.ElementAt(indice).GetImage());
+                using (Stream picture = pictures.Albums.ElementAt(AlbumIndex).Pictures.ElementAt(indice).GetImage())
+                {
+                    image.SetSource(picture);
+                }
 
                 using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
                 {
@@ -245,7 +248,7 @@ namespace PhotoLock
                 }
                 else
                 {
-                    this.NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+                    this.NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
                 }
             }
         }
@@ -305,7 +308,10 @@ namespace PhotoLock
         {
             int counter = e.ProgressPercentage;
             BitmapImage albumImage = new BitmapImage();
-            albumImage.SetSource(pictures.Albums.ElementAt(AlbumIndex).Pictures.ElementAt(counter).GetThumbnail());
+            using (Stream thumbnail = pictures.Albums.ElementAt(AlbumIndex).Pictures.ElementAt(counter).GetThumbnail())
+            {
+                albumImage.SetSource(thumbnail);
+            }
             // The list item's name is its index within the album, which bw_ProgressChanged parses
             // back to an index.
             Album album = new Album(albumImage, counter.ToString());

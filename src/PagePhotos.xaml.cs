@@ -47,6 +47,11 @@ namespace PhotoLock
         /// </summary>
         private volatile bool WorkDone;
 
+        /// <summary>
+        /// Set when the page is shown again while the load still runs; the load then starts over.
+        /// </summary>
+        private bool LoadAgain;
+
         private CameraCaptureTask cameraCaptureTask;
 
         private string DirectoryName;
@@ -74,7 +79,15 @@ namespace PhotoLock
                     FileNames = isf.GetFileNames(System.IO.Path.Combine(System.IO.Path.Combine("Thumbnails", DirectoryName), "*.*"));
                     PhotoList.Items.Clear();
 				}
-                bw.RunWorkerAsync();
+                // A load that still runs, as on coming back from the viewer or the camera, is
+                // cancelled, and bw_RunWorkerCompleted starts it again.
+                if (bw.IsBusy)
+                {
+                    LoadAgain = true;
+                    bw.CancelAsync();
+                }
+                else
+                    bw.RunWorkerAsync();
             }
 
             // FileNames is only assigned when the query string carries "msg", so this check
@@ -175,12 +188,12 @@ namespace PhotoLock
 
         private void Import_Click(object sender, EventArgs e)
         {
-            NavigationService.Navigate(new Uri("/PageChooseAlbum.xaml?msg=" + DirectoryName, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PageChooseAlbum.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
         }
 
         private void Delete_Click(object sender, EventArgs e)
         {
-            NavigationService.Navigate(new Uri("/PageDeletePhoto.xaml?msg=" + DirectoryName, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PageDeletePhoto.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
         }
 
 
@@ -191,7 +204,7 @@ namespace PhotoLock
                 return;
 
             // Navigate to the new page
-            NavigationService.Navigate(new Uri("/PageShow.xaml?msg=" + DirectoryName + "&msg2=" + PhotoList.SelectedIndex.ToString(), UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PageShow.xaml?msg=" + Uri.EscapeDataString(DirectoryName) + "&msg2=" + PhotoList.SelectedIndex.ToString(), UriKind.Relative));
 
         }
 
@@ -228,7 +241,15 @@ namespace PhotoLock
 
         }
 
-        private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) { }
+        private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (LoadAgain)
+            {
+                LoadAgain = false;
+                PhotoList.Items.Clear();
+                bw.RunWorkerAsync();
+            }
+        }
 
         private void bw_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
@@ -248,7 +269,7 @@ namespace PhotoLock
 
         private void Export_Click(object sender, EventArgs e)
         {
-            NavigationService.Navigate(new Uri("/PageExportPhotos.xaml?msg=" + DirectoryName, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/PageExportPhotos.xaml?msg=" + Uri.EscapeDataString(DirectoryName), UriKind.Relative));
         }
    }
 }

@@ -47,13 +47,11 @@ namespace PhotoLock
                     // This list is also the source for the trial checks and for the album name
                     // sent to PagePhotos, so it must stay in the same order as AlbumsList's items.
                     DirectotyNames = IsoStor.GetDirectoryNames(System.IO.Path.Combine("Thumbnails", "*"));
-                    // With no album folders the list is neither cleared nor refilled, so items
-                    // already in AlbumsList stay as they were.
+                    // The page is rebuilt on every visit, so the items are cleared first to avoid
+                    // adding each album twice, and to drop them all once no album folder is left.
+                    AlbumsList.Items.Clear();
                     if (DirectotyNames.Count() > 0)
                     {
-                        // The page is rebuilt on every visit, so the items are cleared first to
-                        // avoid adding each album twice.
-                        AlbumsList.Items.Clear();
                         for (int i = 0; i < DirectotyNames.Count(); i++)
                         {
                             string[] str = IsoStor.GetFileNames(System.IO.Path.Combine(System.IO.Path.Combine("Thumbnails", DirectotyNames.ElementAt(i)), "*.*"));
@@ -217,7 +215,7 @@ namespace PhotoLock
             {
                 // The selected index is used on DirectotyNames, so this relies on AlbumsList being
                 // filled in the same order.
-                NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + DirectotyNames.ElementAt(AlbumsList.SelectedIndex), UriKind.RelativeOrAbsolute));
+                NavigationService.Navigate(new Uri("/PagePhotos.xaml?msg=" + Uri.EscapeDataString(DirectotyNames.ElementAt(AlbumsList.SelectedIndex)), UriKind.RelativeOrAbsolute));
             }
         }
 
@@ -251,6 +249,7 @@ namespace PhotoLock
         protected override void OnBackKeyPress(System.ComponentModel.CancelEventArgs e)
         {
             NavigationService.Navigate(new Uri("/MainPage.xaml", UriKind.RelativeOrAbsolute));
+            e.Cancel = true;
         }
 
         private void Support_Click(object sender, RoutedEventArgs e)

@@ -52,6 +52,10 @@ namespace PhotoLock.Tests
             Phone.Type("Name", "Trip");
             Phone.Tap("create");
             Assert.Equal("message: The album name Trip already exists", Phone.Shown.Last());
+            Phone.Type("Name", "../Out");
+            Phone.Tap("create");
+            Assert.Equal("message: The album name ../Out is not valid", Phone.Shown.Last());
+            Assert.False(Store.DirectoryExists("Out"));
             Assert.IsType<PageAddAlbum>(Phone.Page);
             Phone.Tap("cancel");
             Assert.IsType<PanoramaPage1>(Phone.Page);

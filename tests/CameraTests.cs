@@ -40,7 +40,10 @@ namespace PhotoLock.Tests
             AddAlbum("Trip", 640, 640, 640, 640);
             Camera(320, 240);
             SetCode();
+            // The camera is taken while the album's thumbnails still load.
+            Phone.Interrupt = () => Phone.Page is PagePhotos && List("PhotoList").Items.Count == 1;
             Select("AlbumsList", "Trip");
+            Phone.Interrupt = null;
             Phone.Tap("camera");
             Assert.IsType<PagePhotos>(Phone.Page);
             Assert.Equal(5, List("PhotoList").Items.Count);

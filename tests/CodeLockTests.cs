@@ -94,8 +94,14 @@ namespace PhotoLock.Tests
             Assert.IsType<MainPage>(Phone.Page);
             Assert.Equal("Enter Code", Title);
             Draw(1, 2, 3);
+            Phone.Tap("add");
+            Phone.Tap("cancel");
+            // The lock is the first page that Back shows, not the one below the albums.
+            Phone.Interrupt = () => !(Phone.Page is PanoramaPage1);
             Phone.Back();
+            Phone.Interrupt = null;
             Assert.IsType<MainPage>(Phone.Page);
+            Phone.Settle();
             Phone.Back();
             Assert.True(Phone.Closed);
         }

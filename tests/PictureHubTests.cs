@@ -55,20 +55,26 @@ namespace PhotoLock.Tests
         {
             HubAlbum("Roll", 640, 800);
             HubAlbum("Empty");
-            HubAlbum("Beach", 1024);
-            AddAlbum("Trip");
+            HubAlbum("Sun & Sea", 1024);
+            AddAlbum("Trip & Co");
             SetCode();
-            Select("AlbumsList", "Trip");
+            Select("AlbumsList", "Trip & Co");
             Phone.Tap("import");
             Album[] albums = List("AlbumsList").Items.Cast<Album>().ToArray();
-            Assert.Equal(new[] { "Beach", "Roll" }, albums.Select(a => a.Name));
+            Assert.Equal(new[] { "Roll", "Sun & Sea" }, albums.Select(a => a.Name));
             Assert.Equal(new[] { 100, 100 }, albums.Select(a => a.Image.PixelWidth));
             Phone.Back();
-            Assert.Equal("Trip", Title);
+            Assert.Equal("Trip & Co", Title);
             Phone.Tap("import");
             Select("AlbumsList", "Roll");
             Assert.IsType<ImportPhotoPage>(Phone.Page);
             Assert.Equal(2, List("ImportList").Items.Count);
+            Phone.Tap("cancel");
+            Select("AlbumsList", "Sun & Sea");
+            Assert.Single(List("ImportList").Items);
+            Phone.Tap("cancel");
+            Phone.Back();
+            Assert.Equal("Trip & Co", Title);
         }
 
         [Fact]
